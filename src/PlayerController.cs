@@ -72,7 +72,7 @@ public class PlayerController : Agent
         float t = Time.time - startTime;
         // Integer division gives whole minutes; 125.4 seconds shows as 2:05.40.
         string mins = ((int)t / 60).ToString();
-        string segm = (t % 60f).ToString("f2");
+        string segm = (t % 60f).ToString("00.00");
         timerText.text = mins + ":" + segm;
     }
 

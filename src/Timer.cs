@@ -17,7 +17,7 @@ public class Timer : MonoBehaviour {
         float t = Time.time - startTime;
         // Integer minutes plus seconds to two decimals, so 61.5 seconds shows as 1:01.50.
         string mins = ((int)t / 60).ToString();
-        string segm = (t % 60f).ToString("f2");
+        string segm = (t % 60f).ToString("00.00");
         timerText.text = mins + ":" + segm;
     }
 }
