@@ -48,7 +48,7 @@ namespace UnityEngine
             }
         }
 
-        static float Degrees(float radians) => (radians / Rad + 360) % 360;
+        internal static float Degrees(float radians) => (radians / Rad + 360) % 360;
     }
 
     public static class Mathf
@@ -140,7 +140,7 @@ namespace UnityEngine
         {
             Vector3 d = point - position;
             float pitch = MathF.Atan2(-d.y, MathF.Sqrt(d.x * d.x + d.z * d.z)), yaw = MathF.Atan2(d.x, d.z);
-            rotation = Quaternion.Euler(pitch * 180 / Mathf.PI, yaw * 180 / Mathf.PI, 0);
+            rotation = Quaternion.Euler(Quaternion.Degrees(pitch), Quaternion.Degrees(yaw), 0);
         }
     }
 
