@@ -35,7 +35,7 @@ public class PlayerController : Agent
     public float c_distance;
     public GameObject goalObject;
     private float startTime;
-    private Vector3 c_Transform;
+    private Vector3 spawnPosition;
 
 
     private EnvironmentParameters m_ResetParams;
@@ -60,7 +60,7 @@ public class PlayerController : Agent
         c_distance = sensorLength;
 
         // Saves the spawn position that each episode resets to.
-        c_Transform = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+        spawnPosition = transform.position;
 
         m_ResetParams = Academy.Instance.EnvironmentParameters;
 
@@ -226,7 +226,7 @@ public class PlayerController : Agent
     public override void OnEpisodeBegin()
     {
         // Returns to the saved spawn point facing world forward.
-        transform.position = new Vector3(c_Transform.x, c_Transform.y, c_Transform.z);
+        transform.position = spawnPosition;
         transform.rotation = Quaternion.Euler(0, 0, 0);
 
         currentSpeed = 0f;
