@@ -18,12 +18,11 @@ public class FollowPlayer : MonoBehaviour
         Vector3 pos = cameraTarget.position + dist;
         // The Lerp fraction scales with frame time, so at 10 and 60 fps it moves about a sixth of
         // the gap per frame.
-        Vector3 smPostion = Vector3.Lerp(
+        transform.position = Vector3.Lerp(
             transform.position,
             pos,
             sSpeed * Time.deltaTime
         );
-        transform.position = smPostion;
         transform.LookAt(lookTarget.position);
     }
 }

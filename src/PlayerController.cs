@@ -42,10 +42,7 @@ public class PlayerController : Agent
 
     public override void Initialize()
     {
-        Vector3 position = transform.position;
         frontSideSensorPosition = 1f;
-        // Computed but never used.
-        Vector3 frontCenterSensorPosition = position + transform.forward * frontSensorPosition.z + transform.up * frontSensorPosition.y;
         // Overrides any inspector value; every sensor reading is capped at 20.
         sensorLength = 20f;
 
@@ -232,10 +229,6 @@ public class PlayerController : Agent
         currentSpeed = 0f;
         Wheel_fl.motorTorque = 0;
         Wheel_fr.motorTorque = 0;
-
-        Vector3 position = transform.position;
-        // Computed but never used.
-        Vector3 frontCenterSensorPosition = position + transform.forward * frontSensorPosition.z + transform.up * frontSensorPosition.y;
 
         fr_distance = sensorLength;
         fra_distance = sensorLength;
