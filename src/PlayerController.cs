@@ -10,7 +10,7 @@ public class PlayerController : Agent
     public float maxSteerAngle = 45f;
     public float maxMotorTorque = 80f;
     /// <summary>
-    /// Not read by any shown method.
+    /// Not read by any method.
     /// </summary>
     public float maxSpeed = 200000f;
     public float sensorLength = 100f;
@@ -200,7 +200,7 @@ public class PlayerController : Agent
         if (c.gameObject.CompareTag("Finish"))
         {
             timerText.text = "Finished: " + timerText.text;
-            // Nothing shown restores timeScale, so the simulation stays paused.
+            // Nothing restores timeScale, so the simulation stays paused.
             Time.timeScale = 0;
         }
         else
