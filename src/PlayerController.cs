@@ -182,8 +182,8 @@ public class PlayerController : Agent
         /*
             Implements de system of steering on the axle
         */
-        Wheel_fl.steerAngle = steer * 45;
-        Wheel_fr.steerAngle = steer * 45;
+        Wheel_fl.steerAngle = steer * maxSteerAngle;
+        Wheel_fr.steerAngle = steer * maxSteerAngle;
 
         /*
             Implements de acceleration to each wheel
